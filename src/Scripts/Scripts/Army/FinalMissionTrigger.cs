@@ -5,6 +5,7 @@ public class FinalMissionTrigger : MonoBehaviour
     [SerializeField] private GameObject army;
     [SerializeField] private GameObject armyModel;
     [SerializeField] private GameObject enemies;
+    [SerializeField] private GameObject victoryMenu;
 
     void OnTriggerEnter(Collider other)
     {
@@ -39,6 +40,6 @@ public class FinalMissionTrigger : MonoBehaviour
 
     private void MissionComplete()
     {
-
+        victoryMenu.SetActive(true);
     }
 }

@@ -8,7 +8,7 @@ public class Load : MonoBehaviour
     {
         Time.timeScale = 1;
         ManagerScript manager = managerScript.GetComponent<ManagerScript>();
-        
+        LO_LoadingScreen.LoadScene("Scene_1");
     }
     
     public void LoadNewGame()
@@ -16,6 +16,6 @@ public class Load : MonoBehaviour
         Time.timeScale = 1;
         ES2.DeleteDefaultFolder();
         ManagerScript manager = managerScript.GetComponent<ManagerScript>();
-
+        LO_LoadingScreen.LoadScene("Scene_1");
     }
 }
