@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class GameTests
+public class GameTests : IDisposable
 {
     const string Hit = "send Player onClickDelay";
     readonly StringWriter output = new StringWriter();
@@ -17,6 +17,11 @@ public class GameTests
         PauseMenu.GameIsPaused = false;
         Game.Open();
         Do("frames");
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(Application.persistentDataPath, true);
     }
 
     static void Do(params string[] lines)
