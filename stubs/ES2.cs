@@ -27,7 +27,7 @@ public static class ES2
 
     public static T Load<T>(string key)
     {
-        return Exists(key) ? JsonSerializer.Deserialize<T>(File.ReadAllText(Path.Combine(Folder, key)), options) : default;
+        return JsonSerializer.Deserialize<T>(File.ReadAllText(Path.Combine(Folder, key)), options);
     }
 
     public static T[] LoadArray<T>(string key)

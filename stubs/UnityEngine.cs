@@ -134,7 +134,7 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        static readonly HashSet<string> reported = new HashSet<string>();
+        readonly HashSet<string> reported = new HashSet<string>();
         internal bool started;
 
         public GameObject gameObject { get; internal set; }

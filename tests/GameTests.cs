@@ -14,6 +14,7 @@ public class GameTests : IDisposable
     {
         Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
         Console.SetOut(output);
+        Console.SetError(output);
         PauseMenu.GameIsPaused = false;
         Game.Open();
         Do("frames");
@@ -286,6 +287,7 @@ public class GameTests : IDisposable
     {
         NewGame();
         Assert.False(Get<Army>("Floki").enabled);
+        Assert.False(ES2.Load<bool>("MissionOnePass"));
         PlayMission(1);
         Assert.True(Get<Army>("Floki").enabled);
         Assert.Equal("FlokiFollows", Get<Animator>("Floki").runtimeAnimatorController.name);
@@ -306,6 +308,7 @@ public class GameTests : IDisposable
         Assert.All(Find("Boat").transform.Cast<Transform>(), s => Assert.Same(enemies, s.GetComponent<Army>().target.parent));
         Do(Hit, Hit, "axis Vertical 1", "frames 48", "axis Vertical 0", Hit, Hit, "frames");
         Assert.True(Find("VictoryMenu").activeSelf);
+        Assert.DoesNotContain("Exception", output.ToString());
     }
 
     [Fact]
@@ -323,5 +326,6 @@ public class GameTests : IDisposable
         Assert.All(soldiers, s => Assert.Same(enemies.GetChild(0), s.GetComponent<Army>().target));
         Do("axis Vertical 1", "frames 48", "axis Vertical 0", Hit, Hit, "frames 2");
         Assert.All(soldiers, s => Assert.True(s.GetComponent<Animator>().GetBool("Cheering")));
+        Assert.Equal(2, Get<AudioSource>("MissionBoard").played.Count(c => c.name == "King"));
     }
 }

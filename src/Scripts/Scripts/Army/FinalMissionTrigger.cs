@@ -29,7 +29,7 @@ public class FinalMissionTrigger : MonoBehaviour
         {
             MissionComplete();
         }
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < gameObject.transform.childCount; i++)
         {
             if (gameObject.transform.GetChild(i).GetComponent<Army>().target == null || gameObject.transform.GetChild(i).GetComponent<Army>().target.name == "Player")
             {

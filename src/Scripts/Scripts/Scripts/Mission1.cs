@@ -14,7 +14,7 @@ public class Mission1 : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(enemy.transform.childCount==0 || ES2.Load<bool>("MissionOnePass"))
+        if(enemy.transform.childCount==0 || (ES2.Exists("MissionOnePass") && ES2.Load<bool>("MissionOnePass")))
         {
             missionComplete();
         }

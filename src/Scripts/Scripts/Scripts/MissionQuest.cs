@@ -36,7 +36,10 @@ public class MissionQuest : MonoBehaviour
         {
             if (enemies[currentMission].transform.childCount == 1)
             {
-                KingFight();
+                if (!enemies[currentMission].transform.Find("king").gameObject.activeSelf)
+                {
+                    KingFight();
+                }
                 for (int i = 0; i < army.transform.childCount; i++)
                 {
                     if (army.transform.GetChild(i).GetComponent<NavMeshAgent>().remainingDistance <= army.transform.GetChild(i).GetComponent<NavMeshAgent>().stoppingDistance)
