@@ -7,7 +7,6 @@ public class Load : MonoBehaviour
     public void LoadGame()
     {
         Time.timeScale = 1;
-        ManagerScript manager = managerScript.GetComponent<ManagerScript>();
         LO_LoadingScreen.LoadScene("Scene_1");
     }
     
@@ -15,7 +14,6 @@ public class Load : MonoBehaviour
     {
         Time.timeScale = 1;
         ES2.DeleteDefaultFolder();
-        ManagerScript manager = managerScript.GetComponent<ManagerScript>();
         LO_LoadingScreen.LoadScene("Scene_1");
     }
 }
