@@ -18,7 +18,7 @@ public class FinalMissionTrigger : MonoBehaviour
                 armies.SetActive(true);
                 armies.transform.localPosition = new Vector3(0, 0, 0);
             }
-            enemies.gameObject.SetActive(true);
+            enemies.SetActive(true);
             army.SetActive(false);
         }
     }
@@ -33,7 +33,7 @@ public class FinalMissionTrigger : MonoBehaviour
         {
             if (gameObject.transform.GetChild(i).GetComponent<Army>().target == null || gameObject.transform.GetChild(i).GetComponent<Army>().target.name == "Player")
             {
-                gameObject.transform.GetChild(i).GetComponent<Army>().target = enemies.transform.GetChild((Random.Range(0, enemies.transform.childCount))).transform;
+                gameObject.transform.GetChild(i).GetComponent<Army>().target = enemies.transform.GetChild(Random.Range(0, enemies.transform.childCount));
             }
         }
     }

@@ -66,7 +66,7 @@ public class ManagerScript : MonoBehaviour
             if (ES2.Load<bool>("MissionOnePass"))
             {
                 MissionOneHelper.GetComponent<Mission1>().missionComplete();
-                MissionOneHelper.GetComponent<Mission1>().enemy.gameObject.SetActive(false);
+                MissionOneHelper.GetComponent<Mission1>().enemy.SetActive(false);
             }
          }
     }

@@ -70,7 +70,7 @@ public class MissionQuest : MonoBehaviour
 
                     if (army.transform.GetChild(i).GetComponent<Army>().target == null)
                     {
-                        army.transform.GetChild(i).GetComponent<Army>().target = enemies[currentMission].transform.GetChild((Random.Range(0, enemies[currentMission].transform.childCount-1))).transform;
+                        army.transform.GetChild(i).GetComponent<Army>().target = enemies[currentMission].transform.GetChild(Random.Range(0, enemies[currentMission].transform.childCount-1));
                     }
                     if (army.transform.GetChild(i).GetComponent<Army>().target.name == "king")
                     {
@@ -132,7 +132,7 @@ public class MissionQuest : MonoBehaviour
             
             for (int i = 0; i < army.transform.childCount; i++)
             {
-                army.transform.GetChild(i).GetComponent<Army>().target = enemies[currentMission].transform.GetChild((Random.Range(0, enemies[currentMission].transform.childCount-1))).transform;
+                army.transform.GetChild(i).GetComponent<Army>().target = enemies[currentMission].transform.GetChild(Random.Range(0, enemies[currentMission].transform.childCount-1));
             }
         }
     }

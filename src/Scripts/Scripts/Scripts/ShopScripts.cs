@@ -19,8 +19,8 @@ public class ShopScript : MonoBehaviour
     void Start()
     {
         InitShop();
-        imageView.GetComponent<Image>().enabled = false ;
-        gameManager.money.GetComponent<Text>().text = "You have: " + player.GetComponent<VikingController>().money; 
+        imageView.enabled = false ;
+        gameManager.money.text = "You have: " + player.GetComponent<VikingController>().money; 
     }
     
     void InitShop()
@@ -41,9 +41,9 @@ public class ShopScript : MonoBehaviour
     void OnArmaSelect(int currentIndex)
     {
         Debug.Log("selecting color button" + currentIndex);
-        imageView.GetComponent<Image>().enabled = true;
-        imageView.GetComponent<Image>().sprite = arme[currentIndex];
-        Price.GetComponent<Text>().text = "Price: " + Prices[currentIndex];
+        imageView.enabled = true;
+        imageView.sprite = arme[currentIndex];
+        Price.text = "Price: " + Prices[currentIndex];
         armaIndex = currentIndex;
     }
 
@@ -53,11 +53,11 @@ public class ShopScript : MonoBehaviour
         {
             if (!weaponSwitch.GetComponent<Weaponswitch>().getbool(armaIndex))
             {    
-                Price.GetComponent<Text>().text = "You dont have enough money";
+                Price.text = "You dont have enough money";
             }
             else
             {
-                Price.GetComponent<Text>().text = "Weapon selected";
+                Price.text = "Weapon selected";
                 player.GetComponent<VikingController>().hipsWeapon.SetActive(false);
                 player.GetComponent<VikingController>().handWeapon.SetActive(false);
                 player.GetComponent<VikingController>().hipsWeapon = weaponSwitch.GetComponent<Weaponswitch>().HipsWeapons[armaIndex];
@@ -76,7 +76,7 @@ public class ShopScript : MonoBehaviour
             {
                 player.GetComponent<VikingController>().money -= Prices[armaIndex];
             }
-            Price.GetComponent<Text>().text = "Weapon selected";
+            Price.text = "Weapon selected";
             player.GetComponent<VikingController>().hipsWeapon.SetActive(false);
             player.GetComponent<VikingController>().handWeapon.SetActive(false);
             player.GetComponent<VikingController>().hipsWeapon = weaponSwitch.GetComponent<Weaponswitch>().HipsWeapons[armaIndex];
@@ -90,7 +90,7 @@ public class ShopScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        gameManager.money.GetComponent<Text>().text = "You have: " + player.GetComponent<VikingController>().money; 
+        gameManager.money.text = "You have: " + player.GetComponent<VikingController>().money; 
     }
 
     public float GetMoney()
