@@ -14,9 +14,9 @@ public class FinalMissionTrigger : MonoBehaviour
             GetComponent<BoxCollider>().enabled = false;
             for (int i = 0; i < 4; i++)
             {
-                GameObject armies = Instantiate(armyModel, gameObject.transform);
-                armies.SetActive(true);
-                armies.transform.localPosition = new Vector3(0, 0, 0);
+                GameObject soldier = Instantiate(armyModel, gameObject.transform);
+                soldier.SetActive(true);
+                soldier.transform.localPosition = new Vector3(0, 0, 0);
             }
             enemies.SetActive(true);
             army.SetActive(false);

@@ -42,11 +42,11 @@ public class ManagerScript : MonoBehaviour
             player.GetComponent<VikingController>().hipsWeapon.SetActive(true);
             for (int i = 0; i < ES2.Load<int>("VikingsArmy"); i++)
             {
-                GameObject armies = Instantiate(armyModel,player.transform );
+                GameObject soldier = Instantiate(armyModel,player.transform );
 
-                armies.transform.SetParent(army.transform);
-                armies.SetActive(true);
-                armies.transform.position = player.transform.position - new Vector3(0, 0, 5);
+                soldier.transform.SetParent(army.transform);
+                soldier.SetActive(true);
+                soldier.transform.position = player.transform.position - new Vector3(0, 0, 5);
             }
             storedMoney.GetComponent<ShopScript>().weaponsMarker._damage = ES2.Load<int>("Damage");
         

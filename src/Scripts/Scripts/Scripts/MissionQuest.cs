@@ -145,10 +145,10 @@ public class MissionQuest : MonoBehaviour
     {
         for (int i = 0; i < 4; i++)
         {
-            GameObject armies = Instantiate(model, player.transform);
+            GameObject soldier = Instantiate(model, player.transform);
 
-            armies.transform.SetParent(army.transform);
-            armies.SetActive(true);
+            soldier.transform.SetParent(army.transform);
+            soldier.SetActive(true);
         }
         AdManager.instance.ShowAd();
         player.GetComponent<VikingController>().money += ((currentMission + 1) * 200);

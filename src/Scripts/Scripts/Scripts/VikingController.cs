@@ -49,16 +49,16 @@ public class VikingController : MonoBehaviour
     {
         if (anim.GetBool("IsDead") == false && isActive )
         {
-            float moveVertical = CrossPlatformInputManager.GetAxis("Horizontal") * rspeed ;
-            float moveHorizontal = CrossPlatformInputManager.GetAxis("Vertical") * speed ;
+            float turn = CrossPlatformInputManager.GetAxis("Horizontal") * rspeed ;
+            float move = CrossPlatformInputManager.GetAxis("Vertical") * speed ;
             
-            moveHorizontal *= Time.deltaTime;
-            moveVertical *= Time.deltaTime;
+            move *= Time.deltaTime;
+            turn *= Time.deltaTime;
 
-            transform.Translate(0, 0, moveHorizontal);
-            transform.Rotate(0, moveVertical, 0);
-            anim.SetFloat("Speed", moveHorizontal);
-            if (moveHorizontal != 0)
+            transform.Translate(0, 0, move);
+            transform.Rotate(0, turn, 0);
+            anim.SetFloat("Speed", move);
+            if (move != 0)
             {
                 anim.SetBool("IsWalking", true);
             }

@@ -29,8 +29,8 @@ public class Weaponswitch : MonoBehaviour
         return buy;
     }
 
-    public void SetBoolArray(bool[] boll)
+    public void SetBoolArray(bool[] bought)
     {
-        buy = boll;
+        buy = bought;
     }
 }
